@@ -254,7 +254,7 @@ public class SmartAICar2 : MonoBehaviour {
 		Raycasts();
 		
 		//retrieve engine rpm
-		engineRPM = (FrontLeftWheel.rpm + FrontRightWheel.rpm) / GearRatio[CurrentGear];
+		engineRPM = (FrontLeftWheel.rpm + FrontRightWheel.rpm) / 2 * GearRatio[CurrentGear];
 		
 		//retrieve speed
 		speed = this.rigidbody.velocity.magnitude * 2.237f;
