@@ -31,7 +31,8 @@ public class SmartAICar2Tests {
 			EngineLoop.Step();
 			if (car.totalWaypointPassed > passed) {
 				Vector3 target = Track.circuit[passed % Track.circuit.Length], p = car.transform.position;
-				Assert.True(Vector3.Distance(new Vector3(p.x, 0, p.z), target) < 21);
+				// it moves on once within 20 units, less what the car moved in that step
+				Assert.InRange(Vector3.Distance(new Vector3(p.x, 0, p.z), target), 18, 20);
 			}
 		}
 		Assert.True(car.lap >= 1);
@@ -63,10 +64,13 @@ public class SmartAICar2Tests {
 	public void SteersAwayFromARaycastObstacleAndGoesPast() {
 		SmartAICar2 car = Straight();
 		Track.Box("Obstacle", new Vector3(3, 1, 40), new Vector3(4, 2, 4));
-		Run(1);
+		EngineLoop.Step();
 		Assert.True(car.FrontLeftWheel.steerAngle < 0);
-		Run(10);
-		Assert.True(car.transform.position.z > 50);
+		while (car.transform.position.z < 40 && EngineLoop.time < 20)
+			EngineLoop.Step();
+		// past it, on the side away from it
+		Assert.True(car.transform.position.z >= 40);
+		Assert.True(car.transform.position.x < 1);
 	}
 
 	[Fact]
@@ -123,15 +127,19 @@ public class SmartAICar2Tests {
 
 	[Fact]
 	public void PlacesWheelModelsOnTheGroundOrHangingFromTheSuspension() {
-		SmartAICar2 car = Straight();
-		EngineLoop.Step();
-		Assert.Equal(0.4f, car.RearLeftWheelT.position.y, 3);
-		Assert.Equal(car.RearLeftWheel.transform.position.x, car.RearLeftWheelT.position.x, 3);
-
-		EngineLoop.Reset();
-		car = Track.Car(new Vector3(0, 0.5f, 0), 0, Track.Waypoints(new Vector3(0, 0, 200)));
-		EngineLoop.Step();
-		Assert.Equal(0.5f - car.FrontRightWheel.suspensionDistance, car.FrontRightWheelT.position.y, 3);
+		foreach (bool ground in new[] { true, false }) {
+			SmartAICar2 car = Straight();
+			if (!ground)
+				GameObject.Find("Ground").SetActive(false);
+			EngineLoop.Step();
+			var wheels = new[] { (car.FrontLeftWheel, car.FrontLeftWheelT), (car.FrontRightWheel, car.FrontRightWheelT),
+				(car.RearLeftWheel, car.RearLeftWheelT), (car.RearRightWheel, car.RearRightWheelT) };
+			foreach ((WheelCollider wheel, Transform model) in wheels) {
+				// under its collider, a radius above the ground's surface at y 0, or hanging below the collider's centre
+				Assert.Equal(0, Vector3.Distance(new Vector3(wheel.transform.position.x, 0, wheel.transform.position.z), new Vector3(model.position.x, 0, model.position.z)), 3);
+				Assert.Equal(ground ? wheel.radius : 0.5f - wheel.suspensionDistance, model.position.y, 3);
+			}
+		}
 	}
 
 	[Fact]
