@@ -60,11 +60,10 @@ public static class Track {
 		return obstacle;
 	}
 
-	// a car heading along yaw degrees, wheels on the ground
-	public static SmartAICar2 Car(Vector3 position, float yaw, GameObject waypointGroup) {
+	// a car heading along +z, wheels on the ground
+	public static SmartAICar2 Car(Vector3 position, GameObject waypointGroup) {
 		GameObject car = new GameObject("Car");
 		car.transform.position = position;
-		car.transform.rotation = Quaternion.Euler(0, yaw, 0);
 		car.AddComponent<Rigidbody>().mass = 20;
 		car.AddComponent<AudioSource>();
 		SmartAICar2 ai = car.AddComponent<SmartAICar2>();
@@ -85,7 +84,6 @@ public static class Track {
 		GameObject wheel = new GameObject("WheelCollider");
 		wheel.transform.parent = car.transform;
 		wheel.transform.position = car.transform.TransformPoint(new Vector3(x, 0, z));
-		wheel.transform.rotation = car.transform.rotation;
 		model = new GameObject("Wheel").transform;
 		model.parent = car.transform;
 		WheelCollider collider = wheel.AddComponent<WheelCollider>();
@@ -100,6 +98,6 @@ public static class Track {
 		BrakeZone(new Vector3(150, 1, 15), new Vector3(40, 4, 20));
 		Box("Obstacle", new Vector3(75, 1, 123), new Vector3(4, 2, 4));
 		EyeObstacle(new Vector3(75, 1, -57));
-		return Car(new Vector3(0, 0.5f, -10), 0, Waypoints(circuit));
+		return Car(new Vector3(0, 0.5f, -10), Waypoints(circuit));
 	}
 }

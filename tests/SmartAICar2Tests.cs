@@ -17,7 +17,7 @@ public class SmartAICar2Tests {
 	// a car at the origin heading +z to a waypoint far down a straight
 	static SmartAICar2 Straight(float speed = 0) {
 		Track.Scene();
-		SmartAICar2 car = Track.Car(new Vector3(0, 0.5f, 0), 0, Track.Waypoints(new Vector3(0, 0, 2000)));
+		SmartAICar2 car = Track.Car(new Vector3(0, 0.5f, 0), Track.Waypoints(new Vector3(0, 0, 2000)));
 		car.rigidbody.velocity = new Vector3(0, 0, speed);
 		return car;
 	}
@@ -25,7 +25,7 @@ public class SmartAICar2Tests {
 	[Fact]
 	public void RacesTheWaypointsInOrderAndCountsLaps() {
 		Track.Scene();
-		SmartAICar2 car = Track.Car(new Vector3(0, 0.5f, -10), 0, Track.Waypoints(Track.circuit));
+		SmartAICar2 car = Track.Car(new Vector3(0, 0.5f, -10), Track.Waypoints(Track.circuit));
 		for (int i = 0; i < 1500; i++) {
 			int passed = car.totalWaypointPassed;
 			EngineLoop.Step();
@@ -103,7 +103,7 @@ public class SmartAICar2Tests {
 	[Fact]
 	public void ReversesOffAWallAndTurnsUprightEveryThreeSeconds() {
 		Track.Scene();
-		SmartAICar2 car = Track.Car(new Vector3(0, 0.5f, 0), 0, Track.Waypoints(new Vector3(60, 0, 200)));
+		SmartAICar2 car = Track.Car(new Vector3(0, 0.5f, 0), Track.Waypoints(new Vector3(60, 0, 200)));
 		// a wall that the rays don't see
 		Track.Box("Wall", new Vector3(0, 1, 5), new Vector3(40, 4, 2)).layer = LayerMask.NameToLayer("Ignore Raycast");
 		Run(2.9f);
@@ -117,7 +117,7 @@ public class SmartAICar2Tests {
 		Assert.True(car.transform.position.z < stuck - 1);
 
 		Track.Scene();
-		car = Track.Car(new Vector3(0, 0.5f, 0), 0, Track.Waypoints(new Vector3(0, 0, 200)));
+		car = Track.Car(new Vector3(0, 0.5f, 0), Track.Waypoints(new Vector3(0, 0, 200)));
 		car.transform.rotation = Quaternion.Euler(0, 0, 180);
 		Run(2.9f);
 		Assert.Equal(180, car.transform.localEulerAngles.z, 2);
