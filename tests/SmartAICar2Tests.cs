@@ -52,6 +52,7 @@ public class SmartAICar2Tests {
 			Assert.True(car.CurrentGear == gear || car.CurrentGear > gear && rpm * car.GearRatio[gear] >= car.MaxEngineRPM);
 			float engineRPM = rpm * car.GearRatio[car.CurrentGear];
 			Assert.Equal(car.EngineTorque / car.GearRatio[car.CurrentGear], car.FrontLeftWheel.motorTorque, 3);
+			// the rear brakes get BrakePower, as the step eases it, only above 25 m/s
 			Assert.Equal(v > 25 ? Mathf.Lerp(power, 0, 0.2f) : 0, car.RearRightWheel.brakeTorque, 3);
 			Assert.Equal(Math.Min(2, Math.Abs(engineRPM / car.MaxEngineRPM) + 1), car.audio.pitch, 3);
 			braked |= car.RearRightWheel.brakeTorque > 0;
