@@ -1,4 +1,4 @@
-// the stand-in's own class, not Unity API: the engine's part for a host, a fixed step with plain physics
+// part of the stand-in for Unity, but its own class, not Unity API: the engine's part for a host, a fixed step with plain physics
 using System;
 using System.Collections.Generic;
 using System.Linq;
