@@ -97,7 +97,7 @@ public static class Track {
 		Scene();
 		BrakeZone(new Vector3(150, 1, 15), new Vector3(40, 4, 20));
 		Box("Obstacle", new Vector3(75, 1, 123), new Vector3(4, 2, 4));
-		EyeObstacle(new Vector3(75, 1, -57));
+		EyeObstacle(new Vector3(75, 1, -60));
 		return Car(new Vector3(0, 0.5f, -10), Waypoints(circuit));
 	}
 }
