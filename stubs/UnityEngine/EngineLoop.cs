@@ -41,7 +41,8 @@ namespace UnityEngine {
 			invokes.Add((behaviour, method, time + delay, rate));
 		}
 
-		static IEnumerable<T> Active<T>() where T : Component =>
+		// the components of active objects, as they stand now
+		internal static IEnumerable<T> Active<T>() where T : Component =>
 			GameObject.scene.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<T>()).ToArray();
 
 		// one fixed step: FixedUpdate, physics, trigger messages, due invokes, then the GUI

@@ -13,9 +13,8 @@ namespace UnityEngine {
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = ~(1 << 2)) {
 			hitInfo = new RaycastHit { distance = float.MaxValue };
 			direction = direction * (1 / direction.magnitude);
-			foreach (GameObject o in GameObject.scene) {
-				BoxCollider box = o.GetComponent<BoxCollider>();
-				if (box == null || !o.activeSelf || (layerMask & 1 << o.layer) == 0 || box.Contains(origin))
+			foreach (BoxCollider box in EngineLoop.Active<BoxCollider>()) {
+				if ((layerMask & 1 << box.gameObject.layer) == 0 || box.Contains(origin))
 					continue;
 				// slabs of the box in its own frame
 				Vector3 p = box.transform.InverseTransformPoint(origin) - box.center, d = box.transform.rotation.inverse * direction;
