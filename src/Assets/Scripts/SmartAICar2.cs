@@ -666,7 +666,7 @@ public class SmartAICar2 : MonoBehaviour {
 		
 	
 		//Wide rays
-		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(25, transform.up) * fwd, out hit, wideRayDistance, (int)raycastLayers)) {
+		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(25, transform.up) * fwd, out hit, wideRayDistance, raycastLayers)) {
 			Debug.DrawRay (transform.position, Quaternion.AngleAxis (25, transform.up) * fwd * wideRayDistance, Color.red);
 	        tempLeft = -10 / hit.distance * raycastMultiplier;
 			inputSteer = tempLeft + tempRight + center + center2;
@@ -676,7 +676,7 @@ public class SmartAICar2 : MonoBehaviour {
 			foundLeft = false;
 		}
 		
-		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(-25, transform.up) * fwd, out hit, wideRayDistance, (int)raycastLayers)) {
+		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(-25, transform.up) * fwd, out hit, wideRayDistance, raycastLayers)) {
 			Debug.DrawRay (transform.position, Quaternion.AngleAxis (-25, transform.up) * fwd * wideRayDistance, Color.red);
 	        tempRight = 10 / hit.distance * raycastMultiplier;
 			inputSteer = tempLeft + tempRight + center + center2;
@@ -687,7 +687,7 @@ public class SmartAICar2 : MonoBehaviour {
 		}
 		
 		//tight rays
-		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(7, transform.up) * fwd, out hit, tightRayDistance, (int)raycastLayers)) {
+		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(7, transform.up) * fwd, out hit, tightRayDistance, raycastLayers)) {
 			Debug.DrawRay (transform.position, Quaternion.AngleAxis (7, transform.up) * fwd * tightRayDistance, Color.red);
 			center = -8 / hit.distance * raycastMultiplier;
 			if (!foundRightCenter){
@@ -701,7 +701,7 @@ public class SmartAICar2 : MonoBehaviour {
 			foundLeftCenter = false;
 		}
 		
-		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(-7, transform.up) * fwd, out hit, tightRayDistance, (int)raycastLayers)) {
+		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(-7, transform.up) * fwd, out hit, tightRayDistance, raycastLayers)) {
 			Debug.DrawRay (transform.position, Quaternion.AngleAxis (-7, transform.up) * fwd * tightRayDistance, Color.red);
 			center2 = 8 / hit.distance * raycastMultiplier;
 			if (!foundLeftCenter){
@@ -719,13 +719,13 @@ public class SmartAICar2 : MonoBehaviour {
 
 		
 		//Side rays
-		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(90, transform.up) * fwd, out hit, sideRayDistance, (int)raycastLayers)) {
+		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(90, transform.up) * fwd, out hit, sideRayDistance, raycastLayers)) {
 			Debug.DrawRay (transform.position, Quaternion.AngleAxis (90, transform.up) * fwd * sideRayDistance, Color.red);
 	        tempLeft = -3 / hit.distance * raycastMultiplier;
 			inputSteer = tempLeft + tempRight + center + center2;
 		} 
 		
-		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(-90, transform.up) * fwd, out hit, sideRayDistance, (int)raycastLayers)) {
+		if (Physics.Raycast(transform.position, Quaternion.AngleAxis(-90, transform.up) * fwd, out hit, sideRayDistance, raycastLayers)) {
 			Debug.DrawRay (transform.position, Quaternion.AngleAxis (-90, transform.up) * fwd * sideRayDistance, Color.red);
 	        center2 = 3 / hit.distance * raycastMultiplier;
 			inputSteer = tempLeft + tempRight + center + center2;
@@ -733,7 +733,7 @@ public class SmartAICar2 : MonoBehaviour {
 		
 		
 		//long rays
-		if (!foundLeft && !foundRight && !foundLeftCenter && !foundRightCenter && Physics.Raycast(transform.position, Quaternion.AngleAxis(0, transform.up) * fwd, out hit, longRayDistance, (int)raycastLayers)) {
+		if (!foundLeft && !foundRight && !foundLeftCenter && !foundRightCenter && Physics.Raycast(transform.position, Quaternion.AngleAxis(0, transform.up) * fwd, out hit, longRayDistance, raycastLayers)) {
 			Debug.DrawRay (transform.position, Quaternion.AngleAxis (0, transform.up) * fwd * longRayDistance, Color.red);
 			inputSteer = randomRange;
 		}
