@@ -644,7 +644,7 @@ public class SmartAICar2 : MonoBehaviour {
 		bool foundLeftCenter = false;
 		bool foundRightCenter = false;
 		RaycastHit hit;
-		Vector3 fwd = transform.TransformDirection (new Vector3 (0f, 0f, 1f));
+		Vector3 fwd = transform.TransformDirection (Vector3.forward);
 		float tempLeft = 0f;
 		float tempRight = 0f;
 		float center = 0;
